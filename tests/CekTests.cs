@@ -81,7 +81,7 @@ namespace AnomaliHyperV.Tests
             string berkas = Path.Combine(Salinan.Buat(), "kondisi.txt");
             typeof(Mesin).Assembly.EntryPoint.Invoke(null, new object[] { new[] { "--cek", berkas } });
             Assert.Equal(new[] {
-                "Windows 11 Professional  (build 22631)", "Enable: True", "Peluncur: ''", "Berjalan: True",
+                "Windows 11 Professional  (build 22631)", "Enable: True", "Peluncur: 'Auto'", "Berjalan: True",
                 "MemoryIntegrity: True", "PerluRestart: False", "Microsoft-Hyper-V-All = 1",
                 "VirtualMachinePlatform = 1", "HypervisorPlatform = 2", "Containers-DisposableClientVM = 0" }, File.ReadAllLines(berkas));
         }
