@@ -26,6 +26,7 @@ namespace AnomaliHyperV
         public bool BerjalanSekarang;
         public bool MemoryIntegrity;
         public bool PerluRestart;
+        public bool FiturGagalDibaca;
         public string Peluncur = "";
         public int Build;
         public string Windows = "";
@@ -104,7 +105,7 @@ namespace AnomaliHyperV
             // Fitur opsional
             Dictionary<string, int> status = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase);
             // If the WMI query fails, the dictionary stays empty and every listed feature ends up
-            // with Status 0.
+            // with Status 0, so FiturGagalDibaca records that they are unknown, not absent.
             try
             {
                 using (ManagementObjectSearcher ms = new ManagementObjectSearcher(
@@ -116,7 +117,7 @@ namespace AnomaliHyperV
                     status[(mo["Name"] ?? "").ToString()] = Convert.ToInt32(mo["InstallState"]);
                 }
             }
-            catch { }
+            catch { k.FiturGagalDibaca = true; }
             for (int i = 0; i < Daftar.GetLength(0); i++)
             {
                 // A feature missing from the query keeps st at 0, so it is reported as not
@@ -184,6 +185,9 @@ namespace AnomaliHyperV
             // and not rerun.
             Kondisi k = Cek();
             bool semuaOk = true;
+            // Features that could not be read would all be skipped, so that counts as a failed
+            // step.
+            if (k.FiturGagalDibaca) { log.Add("Fitur Windows: GAGAL dibaca (WMI)"); semuaOk = false; }
 
             foreach (Fitur f in k.Fitur)
             {

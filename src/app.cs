@@ -67,8 +67,15 @@ namespace AnomaliHyperV
         void TulisStatus()
         {
             if (k == null) return;
-            // A pending restart takes priority over the enable or disable message, because the
+            // Features that could not be read leave the state unknown, so that comes first. A
+            // pending restart takes priority over the enable or disable message, because the
             // current state is not final yet.
+            if (k.FiturGagalDibaca)
+            {
+                status = "Fitur Windows gagal dibaca. Klik CEK ULANG.";
+                warnaStatus = DrawHelpers.Merah;
+                return;
+            }
             if (k.PerluRestart)
             {
                 status = "Perubahan menunggu RESTART. Restart PC supaya berlaku.";
@@ -135,9 +142,9 @@ namespace AnomaliHyperV
 
         void Ubah(bool nyalakan)
         {
-            // A repeated request is skipped only when no restart is pending. With a restart
-            // pending the change runs again.
-            if (k != null && k.Enable == nyalakan && !k.PerluRestart)
+            // A repeated request is skipped only when no restart is pending and the features were
+            // read. Otherwise the change runs again.
+            if (k != null && k.Enable == nyalakan && !k.PerluRestart && !k.FiturGagalDibaca)
             {
                 status = "Hyper-V memang sudah " + (nyalakan ? "ENABLE." : "DISABLE.");
                 warnaStatus = nyalakan ? DrawHelpers.Gold : DrawHelpers.Success;

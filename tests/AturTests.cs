@@ -51,6 +51,16 @@ namespace AnomaliHyperV.Tests
         }
 
         [Fact]
+        public void WmiFiturGagalBukanBerhasil()
+        {
+            Salinan.Buat();
+            File.Delete(Path.Combine("System32", "wbem", "Win32_OptionalFeature.txt"));
+            var log = new List<string>();
+            Assert.False(Mesin.Atur(false, s => { }, log));
+            Assert.Equal(new[] { "Fitur Windows: GAGAL dibaca (WMI)", "Hypervisor saat boot: Off" }, log);
+        }
+
+        [Fact]
         public void TanpaPeluncurBarisBootKosong()
         {
             Salinan.Buat();
