@@ -267,7 +267,7 @@ namespace AnomaliHyperV
         // Logo: huruf A dari poligon bernuansa biru
         public static void Logo(Graphics g, float x, float y, float s)
         {
-            Func<float[], PointF[]> P = (float[] a) =>
+            Func<float[], PointF[]> P = a =>
             {
                 PointF[] h = new PointF[a.Length / 2];
                 // Shape points are on a 48-unit grid scaled to s. With s = 96, point (24, 14.2)
@@ -275,10 +275,10 @@ namespace AnomaliHyperV
                 for (int k = 0; k < h.Length; k++) h[k] = new PointF(x + a[k * 2] * s / 48f, y + a[k * 2 + 1] * s / 48f);
                 return h;
             };
-            using (SolidBrush b = new SolidBrush(Primary)) g.FillPolygon(b, P.Invoke(new float[] { 15.5f, 26.2f, 32.6f, 29.4f, 31.4f, 34.6f, 14.3f, 31.4f }));
-            using (SolidBrush b = new SolidBrush(Color.FromArgb(10, 79, 174))) g.FillPolygon(b, P.Invoke(new float[] { 19, 3, 28, 3, 13, 45, 4, 45 }));
-            using (SolidBrush b = new SolidBrush(PrimaryHi)) g.FillPolygon(b, P.Invoke(new float[] { 20, 3, 29, 3, 44, 45, 35, 45 }));
-            using (SolidBrush b = new SolidBrush(Color.FromArgb(140, 196, 255))) g.FillPolygon(b, P.Invoke(new float[] { 20, 3, 28, 3, 24, 14.2f }));
+            using (SolidBrush b = new SolidBrush(Primary)) g.FillPolygon(b, P(new float[] { 15.5f, 26.2f, 32.6f, 29.4f, 31.4f, 34.6f, 14.3f, 31.4f }));
+            using (SolidBrush b = new SolidBrush(Color.FromArgb(10, 79, 174))) g.FillPolygon(b, P(new float[] { 19, 3, 28, 3, 13, 45, 4, 45 }));
+            using (SolidBrush b = new SolidBrush(PrimaryHi)) g.FillPolygon(b, P(new float[] { 20, 3, 29, 3, 44, 45, 35, 45 }));
+            using (SolidBrush b = new SolidBrush(Color.FromArgb(140, 196, 255))) g.FillPolygon(b, P(new float[] { 20, 3, 28, 3, 24, 14.2f }));
         }
         public static void Titik(Graphics g, Color c, int x, int y, int d)
         {
