@@ -97,7 +97,7 @@ namespace AnomaliHyperV
                     // 0, which is labelled Windows 10.
                     Int32.TryParse(rk.GetValue("CurrentBuildNumber", "0").ToString(), out k.Build);
                     string edition = (rk.GetValue("EditionID", "") ?? "").ToString();
-                    k.Windows = (k.Build >= 22000 ? "Windows 11" : "Windows 10") + " " + edition + "  (build " + k.Build + ")";
+                    k.Windows = (k.Windows11 ? "Windows 11" : "Windows 10") + " " + edition + "  (build " + k.Build + ")";
                 }
             }
             catch { k.Windows = "Windows"; }
